@@ -19,16 +19,16 @@ public sealed class MainWindowViewModel : ViewModelBase {
 
    private IDictionary<ShieldState, string> ShieldText { get; } = new Dictionary<ShieldState, string>() {
       { ShieldState.NotInstalled, Resource.Window_ShieldStatus_NotInstalled },
-      { ShieldState.BetaInstalled, Resource.Window_ShieldStatus_BetaShieldInstalled },
-      { ShieldState.GammaInstalled, Resource.Window_ShieldStatus_GammaShieldInstalled },
-      { ShieldState.IncorrectlyInstalled, Resource.Window_ShieldStatus_InstalledIncorrectly },
+      { ShieldState.BetaShieldInstalled, Resource.Window_ShieldStatus_BetaShieldInstalled },
+      { ShieldState.GammaShieldInstalled, Resource.Window_ShieldStatus_GammaShieldInstalled },
+      { ShieldState.InstalledIncorrectly, Resource.Window_ShieldStatus_InstalledIncorrectly },
    };
 
    private IDictionary<ShieldState, Color> ShieldColor { get; } = new Dictionary<ShieldState, Color>() {
       { ShieldState.NotInstalled, Color.FromArgb(255, 230, 30,  127) },
-      { ShieldState.BetaInstalled, Color.FromArgb(255, 227, 227, 36) },
-      { ShieldState.GammaInstalled, Color.FromArgb(255, 36, 227, 192) },
-      { ShieldState.IncorrectlyInstalled, Color.FromArgb(255, 184, 184, 184) },
+      { ShieldState.BetaShieldInstalled, Color.FromArgb(255, 227, 227, 36) },
+      { ShieldState.GammaShieldInstalled, Color.FromArgb(255, 36, 227, 192) },
+      { ShieldState.InstalledIncorrectly, Color.FromArgb(255, 184, 184, 184) },
    };
 
    /// <summary>
@@ -72,7 +72,7 @@ public sealed class MainWindowViewModel : ViewModelBase {
    public string
       ConnectionStatusText =>
       Serial.IsOpen ? 
-         Resource.Window_ConnectionStatus_Connected : 
+         string.Format(Resource.Window_ConnectionStatus_Connected, Serial.PortName) : 
          Resource.Window_ConnectionStatus_Disconnected;
 
    public IBrush

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Input;
 using Microsoft.Extensions.DependencyInjection;
-using DalviLio.Views;
+using DalviLio.Views.ImpulsesTab;
 
 namespace DalviLio.ViewModels.Base
 {

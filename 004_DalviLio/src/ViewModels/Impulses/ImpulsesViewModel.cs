@@ -4,7 +4,7 @@ using System.Windows.Input;
 using Microsoft.Extensions.Logging;
 using NucCounter.API;
 using DalviLio.Assets;
-using DalviLio.Model;
+using DalviLio.Models;
 using DalviLio.ViewModels.Base;
 using DalviLio.ViewModels.Impulses.Tab;
 using CalneVo.API;
@@ -73,17 +73,17 @@ namespace DalviLio.ViewModels.Impulses
                 ? Resource.ImpulsesView_UnitText_Status_Gamma
                 : Resource.ImpulsesView_UnitText_Status_AlphaBeta);
 
-        public string ButtonText => State == MeasurementState.Off
+        public string ButtonText => State == MeasurementState.New
             ? Resource.ImpulsesView_Button_State_Start
             : Resource.ImpulsesView_Button_State_Stop;
         /// <summary>
-        /// True only while the state is Off or On and the button flag is set; any other state
+        /// True only while the state is New or Active and the button flag is set; any other state
         /// disables the button.
         /// </summary>
         public bool ButtonActive
         {
-            get => State is MeasurementState.Off
-                   or MeasurementState.On
+            get => State is MeasurementState.New
+                   or MeasurementState.Active
                    && _isButtonActive;
             set => this.RaiseAndSetIfChanged(ref _isButtonActive, value);
         }

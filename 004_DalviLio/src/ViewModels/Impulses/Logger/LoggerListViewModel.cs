@@ -79,10 +79,9 @@ namespace DalviLio.ViewModels.Impulses.Logger
             {
                 foreach (var old in e.OldItems)
                 {
-                    var counterPage = old as ICounterPage;
-                    if (counterPage != null)
+                    if (old is KeyValuePair<Guid, ICounterPage>(var id, _))
                     {
-                        Lines.Remove(counterPage.Id);
+                        Lines.Remove(id);
                     }
                 }
             }

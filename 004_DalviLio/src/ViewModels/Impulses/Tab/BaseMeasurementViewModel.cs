@@ -5,7 +5,6 @@ using NucCounter.API;
 using DalviLio.Models;
 using DalviLio.ViewModels.Base;
 using DalviLio.ViewModels.Impulses.Logger;
-using DalviLio.Views.Impulses;
 using ReactiveUI;
 
 namespace DalviLio.ViewModels.Impulses.Tab;

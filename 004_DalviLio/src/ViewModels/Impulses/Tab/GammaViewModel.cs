@@ -10,7 +10,6 @@ using DalviLio.Assets;
 using DalviLio.Models;
 using DalviLio.ViewModels.Base;
 using DalviLio.ViewModels.Impulses.Logger;
-using DalviLio.Views.Impulses;
 using NucUtils;
 using ReactiveUI;
 
