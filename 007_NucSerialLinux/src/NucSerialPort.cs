@@ -52,6 +52,10 @@ namespace NucSerialLinux
                 return;
 
             LineReceived?.Invoke(this, line);
+
+            // One event can bring several lines: read on while data is left.
+            if (IsOpen && BytesToRead > 0)
+                OnDataReceived(sender, e);
         }
 
         #region ISerialPort Interface
