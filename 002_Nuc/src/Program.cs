@@ -15,7 +15,7 @@ using Microsoft.Extensions.Logging;
 using NucConfiguration;
 using NucCounter.API;
 using NucConfiguration.API;
-using DalviLio.Model;
+using DalviLio.Models;
 using System.Threading;
 using DalviLio.ViewModels.Impulses;
 using DalviLio.ViewModels.Impulses.Logger;
@@ -43,10 +43,11 @@ namespace Nuc
                 .ConfigureAppConfiguration(configuration.Configure)
                 .Build();
 
-            root.RunAsync();
+            // Runs until the main window is closed.
+            root.Run();
         }
 
-        static void Configure(HostBuilderContext ctx, IServiceCollection services)
+        internal static void Configure(HostBuilderContext ctx, IServiceCollection services)
         {
             // If the "App" section is missing, binding leaves AppSettings at its defaults instead
             // of failing.
@@ -75,6 +76,7 @@ namespace Nuc
             // Initialise our injection services for UI and logic
             services.AddSingleton<NucConfiguration.API.IConfiguration>(_ => configuration)
                 .AddSingleton<IScheduler, SchedulerService>()
+                .AddSingleton(TimeProvider.System)
                 .AddSingleton<ISerialDevice, NucDevice>()
                 .AddScoped<ICounterService, NucCounterService>()
                 .AddTransient<MeasurementModel>()

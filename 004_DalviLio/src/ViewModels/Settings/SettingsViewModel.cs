@@ -3,7 +3,6 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using NucConfiguration.API;
 using DalviLio.Assets;
-using DalviLio.Core;
 using DalviLio.ViewModels.Base;
 using NucSerial.API;
 using NucUtils;
@@ -154,7 +153,7 @@ namespace DalviLio.ViewModels.Settings
                     Serial.Beep = Configuration.AppSettings.Beep;
                 }
 
-                this.RaisePropertyChanged(nameof(BeepSwitcher));
+                BeepSwitcher.RaisePropertyChanged(string.Empty);
             }
         }
 

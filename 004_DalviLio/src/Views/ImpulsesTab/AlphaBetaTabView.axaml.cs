@@ -13,7 +13,7 @@ namespace DalviLio.Views.ImpulsesTab;
 
 public partial class AlphaBetaTabView : UserControlTab
 {
-    public override Type DataContextType => typeof(AlphaBetaTabView);
+    public override Type DataContextType => typeof(AlphaBetaViewModel);
     
     /// <summary>
     /// The view model must expose at least two ImpulsesViewModels; the markup binds [0] and [1].

@@ -10,7 +10,6 @@ using DalviLio.Assets;
 using DalviLio.Models;
 using DalviLio.ViewModels.Base;
 using DalviLio.ViewModels.Impulses.Logger;
-using DalviLio.Views.Impulses;
 using NucUtils;
 using ReactiveUI;
 
@@ -75,7 +74,7 @@ public sealed partial class AlphaBetaViewModel : BaseMeasurementViewModel, IDisp
         // them.
         foreach (ImpulsesViewModel impulses in ImpulsesViewModel)
         {
-            impulses.Updated += RaiseUpdate;
+            impulses.Updated += (_, _) => RaiseUpdate();
         }
     }
 

@@ -1,0 +1,11 @@
+using Avalonia.Controls;
+
+namespace DalviLio.Views.ConnectTab;
+
+public partial class ConnectView : UserControl
+{
+    public ConnectView()
+    {
+        InitializeComponent();
+    }
+}
