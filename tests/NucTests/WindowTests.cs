@@ -50,6 +50,19 @@ public sealed class WindowTests : IDisposable
 
     private Button Button(string content) => Shown<Button>().First(button => Equals(button.Content, content));
 
+    /// <summary>
+    /// The button is off until the device connects on the terminal that is returned.
+    /// </summary>
+    private PseudoTerminal AssertOnOnlyWhenConnected(Button button)
+    {
+        Assert.False(button.IsEffectivelyEnabled);
+        var terminal = new PseudoTerminal();
+        TestHost.OpenDevice(_host, terminal);
+        Dispatcher.UIThread.RunJobs();
+        Assert.True(button.IsEffectivelyEnabled);
+        return terminal;
+    }
+
     [AvaloniaFact]
     public void WindowShowsItsTabsAndStatusLine()
     {
@@ -67,12 +80,7 @@ public sealed class WindowTests : IDisposable
     {
         Select(Resource.CreateTab_Title);
         var create = Button(Resource.CreateTab_Button_Create);
-        Assert.False(create.IsEffectivelyEnabled);
-
-        using var terminal = new PseudoTerminal();
-        TestHost.OpenDevice(_host, terminal);
-        Dispatcher.UIThread.RunJobs();
-        Assert.True(create.IsEffectivelyEnabled);
+        using var terminal = AssertOnOnlyWhenConnected(create);
         create.Command!.Execute(null);
 
         var measurements = _host.Services.GetRequiredService<MeasurementsViewModel>();
@@ -107,12 +115,7 @@ public sealed class WindowTests : IDisposable
         Assert.True(settings.AppSettings.UseStopTime);
         Assert.Equal(TimeSpan.FromMinutes(5), settings.AppSettings.StopTime);
 
-        // The beep switch talks to the device, so it turns on when the device connects.
-        var beep = Button(Resource.SettingsTab_Button_State_Enabled);
-        Assert.False(beep.IsEffectivelyEnabled);
-        using var terminal = new PseudoTerminal();
-        TestHost.OpenDevice(_host, terminal);
-        Dispatcher.UIThread.RunJobs();
-        Assert.True(beep.IsEffectivelyEnabled);
+        // The beep switch talks to the device.
+        using var terminal = AssertOnOnlyWhenConnected(Button(Resource.SettingsTab_Button_State_Enabled));
     }
 }
