@@ -4,6 +4,7 @@
 // beep as last set, btn 0.
 // Usage: dotnet run --project stubs/NucDeviceStub -- [impulses per second, 30] [shield 0..3, 2]
 using System.Globalization;
+using System.Runtime.InteropServices;
 using System.Text;
 using NucDeviceStub;
 using NucSerial.API;
@@ -16,7 +17,8 @@ using var terminal = new PseudoTerminal();
 Directory.CreateDirectory(ISerialDevice.LinuxDeviceDir);
 File.Delete(link);
 File.CreateSymbolicLink(link, terminal.SlavePath);
-AppDomain.CurrentDomain.ProcessExit += (_, _) => File.Delete(link);
+using var onTerminate = PosixSignalRegistration.Create(PosixSignal.SIGTERM, _ => File.Delete(link));
+using var onInterrupt = PosixSignalRegistration.Create(PosixSignal.SIGINT, _ => File.Delete(link));
 Console.WriteLine($"Device stand-in on {link} ({terminal.SlavePath}): {rate} impulses/s, shield {(ShieldState)shield}");
 
 var reader = new StreamReader(terminal.Master, Encoding.ASCII);
