@@ -63,6 +63,20 @@ public sealed class WindowTests : IDisposable
         return terminal;
     }
 
+    /// <summary>
+    /// Runs the UI's jobs until the condition holds, for at most five seconds.
+    /// </summary>
+    private static void Until(Func<bool> condition)
+    {
+        var end = DateTime.UtcNow.AddSeconds(5);
+        while (!condition() && DateTime.UtcNow < end)
+        {
+            Thread.Sleep(10);
+            Dispatcher.UIThread.RunJobs();
+        }
+        Assert.True(condition());
+    }
+
     [AvaloniaFact]
     public void WindowShowsItsTabsAndStatusLine()
     {
@@ -73,6 +87,42 @@ public sealed class WindowTests : IDisposable
         var texts = Shown<TextBlock>().Select(text => text.Text).ToList();
         Assert.Contains(Resource.Window_ConnectionStatus_Disconnected, texts);
         Assert.Contains(Resource.Window_ShieldStatus_NotInstalled, texts);
+    }
+
+    [AvaloniaFact]
+    public void ConnectShowsTheExceptionOnlyUntilAConnectSucceeds()
+    {
+        Select(Resource.ConnectTab_Title);
+        var connect = Button(Resource.ConnectTab_Button_Connect);
+        var ports = Shown<ListBox>().Single();
+        bool Shows(string text) => Shown<TextBlock>().Any(block => block.Text == text);
+        void Pick(string port)
+        {
+            ((ConnectViewModel)ports.DataContext!).DeviceNames.Add(port);
+            ports.SelectedItem = port;
+        }
+
+        connect.Command!.Execute(null);
+        Dispatcher.UIThread.RunJobs();
+        Assert.True(Shows(Resource.ConnectTab_Status_SelectPort));
+
+        using var terminal = new PseudoTerminal();
+        var gone = new PseudoTerminal();
+        gone.Dispose();
+        Pick(gone.SlavePath);
+        connect.Command.Execute(null);
+        TextBlock? exceptionLine = null;
+        Until(() => (exceptionLine = Shown<TextBlock>().FirstOrDefault(block => block.Text?.EndsWith("Exception") == true)) != null);
+        Assert.True(exceptionLine!.IsEffectivelyVisible);
+
+        // A second press is taken once the failed attempt has ended.
+        Pick(terminal.SlavePath);
+        Until(() =>
+        {
+            connect.Command.Execute(null);
+            return Shows(Resource.ConnectTab_Status_Connected);
+        });
+        Assert.False(exceptionLine.IsEffectivelyVisible);
     }
 
     [AvaloniaFact]
