@@ -82,8 +82,9 @@ public class NucDevice : ISerialDevice
     public void Close()
     {
         PollTokenSource?.Cancel();
-        Port?.Dispose();
+        var port = Port;
         Port = null;
+        port?.Dispose();
         ConnectionOpenTime = null;
         ConnectionStatusUpdate?.Invoke(this, false);
     }
@@ -96,14 +97,14 @@ public class NucDevice : ISerialDevice
     }
 
     /// <summary>
-    /// A write that fails closes the connection.
+    /// A write that fails closes the connection, unless Close has already taken the port away.
     /// </summary>
     private void Send(string command)
     {
         if (Port is not { } port)
             return;
 
-        if (!port.TryWriteLine(command, out var ex))
+        if (!port.TryWriteLine(command, out var ex) && Port == port)
         {
             Logger.LogError("Write of {} failed: {}", command, ex.Message);
             Close();
