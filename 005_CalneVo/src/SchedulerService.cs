@@ -65,13 +65,14 @@ public class SchedulerService : IScheduler
         lock (_lock)
         {
             Tasks.Add(new SchedulersTask(span, task, cancellationToken, unknown));
+
+            // A thread can be started only once, so later registrations just join the running
+            // loop; the check is under the lock so that two first registrations start it once.
+            if (Tasks.Count > 0 && !EventLoop.IsAlive)
+                EventLoop.Start(CancellationTokenSource.Token);
         }
 
         Logger.LogDebug("New task added");
-
-        // A thread can be started only once, so later registrations just join the running loop.
-        if (Tasks.Count > 0 && !EventLoop.IsAlive)
-            EventLoop.Start(CancellationTokenSource.Token);
     }
 
     private class SchedulersTask
@@ -133,10 +134,19 @@ public class SchedulerService : IScheduler
             lock (_lock)
             {
                 // Due status is checked again under this task's lock. The action runs
-                // synchronously before Run returns, so the task it returns is already complete.
+                // synchronously before Run returns, so the task it returns is already complete. An
+                // action that throws is logged and runs again at its next interval, so the loop and
+                // the other jobs go on.
                 if (IsNeedRun)
                 {
-                    Action();
+                    try
+                    {
+                        Action();
+                    }
+                    catch (Exception e)
+                    {
+                        logger.LogError(e, "Scheduled task {} failed", Debug);
+                    }
                     LastRun = DateTime.Now;
                 }
             }

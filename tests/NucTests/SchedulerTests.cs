@@ -15,11 +15,15 @@ public class SchedulerTests
         var scheduler = host.Services.GetRequiredService<IScheduler>();
         using var tokenSource = new CancellationTokenSource();
         var runs = 0;
+        var failures = 0;
 
+        // A job that throws runs again, and the other jobs go on.
+        scheduler.Every(TimeSpan.FromMilliseconds(50), () => throw new InvalidOperationException($"failure {Interlocked.Increment(ref failures)}"), tokenSource.Token);
         scheduler.Every(TimeSpan.FromMilliseconds(50), () => Interlocked.Increment(ref runs), tokenSource.Token);
-        for (var i = 0; i < 100 && Volatile.Read(ref runs) < 3; i++)
+        for (var i = 0; i < 100 && (Volatile.Read(ref runs) < 3 || Volatile.Read(ref failures) < 2); i++)
             await Task.Delay(50);
         Assert.True(Volatile.Read(ref runs) >= 3);
+        Assert.True(Volatile.Read(ref failures) >= 2);
 
         tokenSource.Cancel();
         await Task.Delay(100);
