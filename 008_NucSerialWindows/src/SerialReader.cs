@@ -49,12 +49,14 @@ namespace NucSerialWindows
             try
             {
                 // Cancel first so the loop stops and the read failure caused by shutdown is not
-                // raised as an error.
+                // raised as an error. Closing the port ends a read that still waits for a byte, and
+                // what the reader uses is disposed only once it has stopped.
                 ReaderTokenSource?.Cancel();
+                Port.Close();
+                ReaderThread.Join();
                 ReaderTokenSource?.Dispose();
                 Buffer.Dispose();
                 BufferReader.Dispose();
-                ReaderThread.Join();
             }
             catch (Exception e)
             {
@@ -97,9 +99,11 @@ namespace NucSerialWindows
                     catch (Exception e)
                     {
                         // Read failures caused by cancellation during Dispose are not reported;
-                        // other read errors are raised and the loop keeps going.
+                        // other read errors are raised once. Either ends the reader, since a
+                        // closed or failed port fails every further read at once.
                         if(!ReaderTokenSource.Token.IsCancellationRequested)
                             ErrorReceived?.Invoke(this, e);
+                        return;
                     }
 
                     // Each pass counts watch characters over the whole buffer, so count equals the

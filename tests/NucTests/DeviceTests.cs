@@ -1,4 +1,7 @@
+using System.Collections.Concurrent;
+using System.IO.Ports;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging.Abstractions;
 using NucDeviceStub;
 using NucSerial.API;
 using Xunit;
@@ -91,5 +94,44 @@ public class DeviceTests
         Assert.Throws<UnauthorizedAccessException>(device.Open);
         Assert.False(device.IsOpen);
         Assert.Empty(connection);
+    }
+
+    /// <summary>
+    /// The Windows port reads through its own reader thread over SerialPort, which runs on the
+    /// terminal here too.
+    /// </summary>
+    [Fact]
+    public async Task WindowsPortReaderEndsWithItsPort()
+    {
+        using var terminal = new PseudoTerminal();
+        var writer = new StreamWriter(terminal.Master) { NewLine = "\n", AutoFlush = true };
+        var lines = new BlockingCollection<string>();
+        var errors = 0;
+        // Opens a port on the terminal and leaves its reader waiting for the next byte.
+        async Task<NucSerialWindows.NucSerialPort> Open(SerialPort serialPort)
+        {
+            var port = new NucSerialWindows.NucSerialPort(NullLogger.Instance, serialPort);
+            port.LineReceived += (_, line) => lines.Add(line);
+            port.ErrorReceived += (_, _) => Interlocked.Increment(ref errors);
+            port.Open();
+            writer.WriteLine("#nuc imp 1");
+            Assert.True(lines.TryTake(out var line, TimeSpan.FromSeconds(5)));
+            Assert.Equal("#nuc imp 1", line);
+            await Task.Delay(100);
+            return port;
+        }
+
+        // Dispose ends the read, and the shutdown is no error.
+        var port = await Open(new SerialPort(terminal.SlavePath) { NewLine = "\n" });
+        await Task.Run(port.Dispose).WaitAsync(TimeSpan.FromSeconds(5));
+        Assert.Equal(0, errors);
+
+        // A port that fails under the reader is reported once, not on every read.
+        var failing = new SerialPort(terminal.SlavePath) { NewLine = "\n" };
+        port = await Open(failing);
+        failing.Close();
+        await Task.Delay(300);
+        Assert.Equal(1, errors);
+        port.Dispose();
     }
 }
