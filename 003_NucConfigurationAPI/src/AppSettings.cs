@@ -22,7 +22,10 @@ public class AppSettings
     public double WindowSize { get; set; } = 7.5;
     [Range(1, 200)]
     public int StopAccuracy { get; set; } = 100;
-    [Range(1, 200)]
+    /// <summary>
+    /// From 1 to 200 minutes, the unit of the settings slider.
+    /// </summary>
+    [Range(typeof(TimeSpan), "00:01:00", "03:20:00")]
     public TimeSpan StopTime { get; set; } = TimeSpan.FromMinutes(30);
     [Range(1, 100)]
     public int BetaDetectionPercentage { get; set; } = 45;

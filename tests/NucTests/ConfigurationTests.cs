@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using System.Text.Json;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
@@ -62,5 +63,16 @@ public sealed class ConfigurationTests : IDisposable
         configuration.SaveDefault(true);
         configuration.UseAppSettings();
         AssertSettings(new AppSettings(), configuration.AppSettings);
+    }
+
+    [Fact]
+    public void SettingsAreCheckedAgainstTheirRanges()
+    {
+        static bool Valid(AppSettings settings) =>
+            Validator.TryValidateObject(settings, new ValidationContext(settings), null, validateAllProperties: true);
+
+        Assert.True(Valid(new AppSettings()));
+        Assert.True(Valid(Changed));
+        Assert.False(Valid(new AppSettings { StopTime = TimeSpan.FromSeconds(30) }));
     }
 }
