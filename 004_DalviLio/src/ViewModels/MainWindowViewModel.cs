@@ -32,14 +32,13 @@ public sealed class MainWindowViewModel : ViewModelBase {
    };
 
    /// <summary>
-   /// FromUInt32 takes ARGB, so these small values have zero alpha and the brushes are fully
-   /// transparent.
+   /// FromUInt32 takes ARGB, so these values carry a full alpha to make the brushes opaque.
    /// </summary>
    public IBrush
-      AnimationStartColor => new SolidColorBrush(Color.FromUInt32(0x83), 1);
+      AnimationStartColor => new SolidColorBrush(Color.FromUInt32(0xFF000083), 1);
 
    public IBrush
-      AnimationColor => new SolidColorBrush(Color.FromUInt32(0x29), 1);
+      AnimationColor => new SolidColorBrush(Color.FromUInt32(0xFF000029), 1);
 
    public MeasurementsViewModel
       MeasurementsViewModel {

@@ -94,9 +94,10 @@ namespace DalviLio.ViewModels.Impulses
                 Maximum = 12,
                 Position = AxisPosition.Bottom,
             });
+            // The Y axis starts at 0, so intervals that counted nothing stay on the plot.
             PlotModel.Axes.Add(new LinearAxis
             {
-                Minimum = 1,
+                Minimum = 0,
                 Maximum = maxY,
                 Position = AxisPosition.Left,
             });
