@@ -114,7 +114,7 @@ public class NucDevice : ISerialDevice
     private void OnLineReceived(object? sender, string line)
     {
         var parts = line.Trim().Split(' ', 3);
-        if (parts.Length == 3 && parts[0] == SerialCommands.ItPrefix && Read(parts[1], parts[2]))
+        if (parts.Length == 3 && parts[0] == SerialCommands.Prefix && Read(parts[1], parts[2]))
             return;
 
         if (ISerialDevice.EnableLogger)

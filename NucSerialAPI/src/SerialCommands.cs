@@ -5,7 +5,7 @@ namespace NucSerial.API
     /// </summary>
     public class SerialCommands
     {
-        public static string ItPrefix => "#nuc";
+        public static string Prefix => "#nuc";
         public static string Impulses => "imp";
         public static string Button => "btn";
         public static string Shield => "shld";
@@ -17,15 +17,15 @@ namespace NucSerial.API
         /// </summary>
         public static string DevStatus => "v?";
 
-        public static string ImpulsesCmd { get => ItPrefix + " " + Impulses; }
-        public static string ButtonCmd { get => ItPrefix + " " + Button; }
-        public static string ShieldCmd { get => ItPrefix + " " + Shield; }
-        public static string BeepStateCmd { get => ItPrefix + " " + BeepState; }
+        public static string ImpulsesCmd { get => Prefix + " " + Impulses; }
+        public static string ButtonCmd { get => Prefix + " " + Button; }
+        public static string ShieldCmd { get => Prefix + " " + Shield; }
+        public static string BeepStateCmd { get => Prefix + " " + BeepState; }
 
-        public static string BeepOnCmd { get => ItPrefix + " " + BeepOn; }
-        public static string BeepOffCmd { get => ItPrefix + " " + BeepOff; }
+        public static string BeepOnCmd { get => Prefix + " " + BeepOn; }
+        public static string BeepOffCmd { get => Prefix + " " + BeepOff; }
 
-        public static string DevStatusCmd { get => ItPrefix + " " + DevStatus; }
+        public static string DevStatusCmd { get => Prefix + " " + DevStatus; }
 
         /// <summary>
         /// Null queries the beep state, true and false switch it; a bool? has no other value, so
