@@ -119,9 +119,9 @@ public class SchedulerService : IScheduler
                     // Elapsed whole seconds since registration must be an exact multiple of the
                     // interval. For example, with a 5 s interval the job is due only while 5, 10,
                     // 15… seconds have elapsed, and also more than 5 s after the last run.
-                    long unixTimestampSeconds = ((DateTimeOffset)StartTime).ToUnixTimeMilliseconds();
-                    long time = (DateTimeOffset.Now.ToUnixTimeMilliseconds() - unixTimestampSeconds) / 1000L;
-                    if (time % Interval.TotalSeconds != 0)
+                    long startMilliseconds = ((DateTimeOffset)StartTime).ToUnixTimeMilliseconds();
+                    long elapsedSeconds = (DateTimeOffset.Now.ToUnixTimeMilliseconds() - startMilliseconds) / 1000L;
+                    if (elapsedSeconds % Interval.TotalSeconds != 0)
                         return false;
 
                     return DateTime.Now - LastRun > Interval;

@@ -26,14 +26,14 @@ namespace NucSerialWindows
 
         private readonly object _lock = new object();
         
-        public SerialReader(SerialPort baseStream, Encoding encoding, char watchChar)
+        public SerialReader(SerialPort port, Encoding encoding, char watchChar)
         {
             ReaderTokenSource = new CancellationTokenSource();
             // Background thread, so a reader still blocked on the port does not keep the process
             // alive.
             ReaderThread = new Thread(Reader) { IsBackground = true };
             Encoding = encoding;
-            Port = baseStream;
+            Port = port;
             Buffer = new MemoryStream();
             BufferReader = new StreamReader(Buffer);
             WatchChar = watchChar;

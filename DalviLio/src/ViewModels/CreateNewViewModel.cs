@@ -91,12 +91,12 @@ public class CreateNewViewModel : ViewModelBase {
       var prv     = scope.ServiceProvider;
       // The holder is resolved from the new scope and its Type set before the view model is
       // resolved, so scoped services created afterwards see the chosen type.
-      var typeDef = prv.GetRequiredService<CounterTypeHolder>();
+      var typeHolder = prv.GetRequiredService<CounterTypeHolder>();
 
-      typeDef.Type = TypesStrings[SelectedTabType];
+      typeHolder.Type = TypesStrings[SelectedTabType];
 
       ViewModelTabBase baseModel;
-      if (typeDef.Type == CounterType.Gamma) {
+      if (typeHolder.Type == CounterType.Gamma) {
          baseModel = prv.GetRequiredService<GammaViewModel>();
          baseModel.Tab = new GammaTabView();
       } else {

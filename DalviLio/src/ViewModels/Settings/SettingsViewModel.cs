@@ -80,7 +80,7 @@ namespace DalviLio.ViewModels.Settings
             BetaDetectionPercentageSlider = new SliderSettingViewModel(
                 Resource.SettingsTab_Slider_BetaEfficiency,
                 getter: () => configuration.AppSettings.BetaDetectionPercentage,
-                setter: doubleV => configuration.AppSettings.BetaDetectionPercentage = (int)doubleV)
+                setter: value => configuration.AppSettings.BetaDetectionPercentage = (int)value)
             {
                 Minimum = 1,
                 Maximum = 100,
@@ -90,7 +90,7 @@ namespace DalviLio.ViewModels.Settings
             AlphaDetectionPercentageSlider = new SliderSettingViewModel(
                 Resource.SettingsTab_Slider_AlphaEfficiency,
                 getter: () => configuration.AppSettings.AlphaDetectionPercentage,
-                setter: doubleV => configuration.AppSettings.AlphaDetectionPercentage = (int)doubleV)
+                setter: value => configuration.AppSettings.AlphaDetectionPercentage = (int)value)
             {
                 Minimum = 1,
                 Maximum = 100,
@@ -100,7 +100,7 @@ namespace DalviLio.ViewModels.Settings
             SensitivityFactorSlider = new SliderSettingViewModel(
                 Utils.Format(Resource.SettingsTab_Slider_Sensitivity, "{0}", Resource.ImpulsesView_UnitText_Status_Gamma),
                 getter: () => configuration.AppSettings.SensitivityFactor,
-                setter: doubleV => configuration.AppSettings.SensitivityFactor = (int)doubleV)
+                setter: value => configuration.AppSettings.SensitivityFactor = (int)value)
             {
                 Minimum = 96,
                 Maximum = 144,
@@ -110,7 +110,7 @@ namespace DalviLio.ViewModels.Settings
             WindowSizeSlider = new SliderSettingViewModel(
                 Utils.Format(Resource.SettingsTab_Slider_WindowSize, "{0}", Resource.ImpulsesView_UnitText_Status_AlphaBeta),
                 getter: () => configuration.AppSettings.WindowSize,
-                setter: doubleV => configuration.AppSettings.WindowSize = doubleV)
+                setter: value => configuration.AppSettings.WindowSize = value)
             {
                 Minimum = 7,
                 Maximum = 8,
@@ -120,7 +120,7 @@ namespace DalviLio.ViewModels.Settings
             StopAccuracySlider = new SliderSettingViewModel(
                 Resource.SettingsTab_Slider_StopAccyracy,
                 getter: () => configuration.AppSettings.StopAccuracy,
-                setter: doubleV => configuration.AppSettings.StopAccuracy = (int)doubleV)
+                setter: value => configuration.AppSettings.StopAccuracy = (int)value)
             {
                 Minimum = 1,
                 Maximum = 200,
@@ -130,7 +130,7 @@ namespace DalviLio.ViewModels.Settings
             StopTimeSlider = new SliderSettingViewModel(
                 Resource.SettingsTab_Slider_StopTime,
                 getter: () => configuration.AppSettings.StopTime.TotalMinutes,
-                setter: doubleV => configuration.AppSettings.StopTime = TimeSpan.FromMinutes(doubleV))
+                setter: value => configuration.AppSettings.StopTime = TimeSpan.FromMinutes(value))
             {
                 Minimum = 1,
                 Maximum = 120,

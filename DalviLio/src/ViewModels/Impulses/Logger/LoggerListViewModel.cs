@@ -42,9 +42,9 @@ namespace DalviLio.ViewModels.Impulses.Logger
             // below.
             foreach (var (id, counterPage) in CounterService.Counters)
             {
-                if (Lines.TryGetValue(id, out var counterPages))
+                if (Lines.TryGetValue(id, out var rows))
                 {
-                    counterPages.Add(new LoggerListItemModel(counterPage));
+                    rows.Add(new LoggerListItemModel(counterPage));
                 }
                 else
                 {
@@ -62,9 +62,9 @@ namespace DalviLio.ViewModels.Impulses.Logger
                     continue;
                 }
                 
-                if (Lines.TryGetValue(counterPage.Id, out var counterPages))
+                if (Lines.TryGetValue(counterPage.Id, out var rows))
                 {
-                    Rows.AddRange(counterPages);
+                    Rows.AddRange(rows);
                 }
             }
         }

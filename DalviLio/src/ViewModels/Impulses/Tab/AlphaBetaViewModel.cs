@@ -49,9 +49,9 @@ public sealed partial class AlphaBetaViewModel : BaseMeasurementViewModel, IDisp
     public AlphaBetaViewModel(
         ILogger<AlphaBetaViewModel> logger,
         ICounterService counterService,
-        PlotViewModel plotModel,
-        ImpulsesViewModel fImpulsesViewModel,
-        ImpulsesViewModel sImpulsesViewModel,
+        PlotViewModel plotViewModel,
+        ImpulsesViewModel firstImpulsesViewModel,
+        ImpulsesViewModel secondImpulsesViewModel,
         LoggerListViewModel loggerListViewModel,
         MeasurementsViewModel measurementsViewModel)
         : base(measurementsViewModel)
@@ -60,8 +60,8 @@ public sealed partial class AlphaBetaViewModel : BaseMeasurementViewModel, IDisp
 
         Logger = logger;
         CounterService = counterService;
-        PlotViewModel = plotModel;
-        ImpulsesViewModel = new ImpulsesViewModel[] { fImpulsesViewModel, sImpulsesViewModel };
+        PlotViewModel = plotViewModel;
+        ImpulsesViewModel = new ImpulsesViewModel[] { firstImpulsesViewModel, secondImpulsesViewModel };
         ImpulsesResultViewModel = new ImpulsesResultViewModel(counterService, ImpulsesViewModel);
         LoggerListViewModel = loggerListViewModel;
 
@@ -129,9 +129,9 @@ public sealed partial class AlphaBetaViewModel : BaseMeasurementViewModel, IDisp
             // Unsubscribing first keeps counter events from reaching a half-disposed tab.
             CounterService.CounterChanged -= OnCounterChanged;
 
-            foreach (var asd in new IDisposable[] { ImpulsesViewModel[0], ImpulsesViewModel[1], _closeButtonCommand})
+            foreach (var disposable in new IDisposable[] { ImpulsesViewModel[0], ImpulsesViewModel[1], _closeButtonCommand})
             { 
-                asd.Dispose();
+                disposable.Dispose();
             }
 
             MeasurementsViewModel.Items.Remove(Id);

@@ -40,7 +40,7 @@ public sealed class GammaViewModel : BaseMeasurementViewModel, IDisposable
 
     public GammaViewModel(
         ILogger<GammaViewModel> logger,
-        PlotViewModel plotModel,
+        PlotViewModel plotViewModel,
         ImpulsesViewModel impulsesViewModel,
         LoggerListViewModel loggerListViewModel,
         MeasurementsViewModel measurementsViewModel)
@@ -49,7 +49,7 @@ public sealed class GammaViewModel : BaseMeasurementViewModel, IDisposable
         logger.LogTrace("GammaViewModel view init");
 
         Logger = logger;
-        PlotViewModel = plotModel;
+        PlotViewModel = plotViewModel;
         ImpulsesViewModel = impulsesViewModel;
         LoggerListViewModel = loggerListViewModel;
 

@@ -18,10 +18,10 @@ public class ImpulsesResultViewModel : ViewModelBase, IDisposable
     private ICounterService? _counterService;
     private ImpulsesViewModel[]? _impulsesViewModels;
 
-    public ImpulsesResultViewModel(ICounterService counterService, ImpulsesViewModel[] viewModel)
+    public ImpulsesResultViewModel(ICounterService counterService, ImpulsesViewModel[] viewModels)
     {
         _counterService = counterService;
-        _impulsesViewModels = viewModel;
+        _impulsesViewModels = viewModels;
     }
 
     /// <summary>
