@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Extensions.Logging;
@@ -116,12 +115,11 @@ namespace DalviLio.ViewModels.Impulses
                     .ToList());
             }
             
-            PlotModel.Series.Clear();
             foreach (var points in Points)
             {
                 PlotModel.Series.Add(new LineSeries
                 {
-                    ItemsSource = points as IEnumerable,
+                    ItemsSource = points,
                     Color = OxyColors.Automatic
                 });
             }
