@@ -69,13 +69,13 @@ namespace NucSerialWindows
         {
             lock (_lock)
             {
-                var tmp = new MemoryStream();
-                Buffer.CopyTo(tmp);
+                var unread = new MemoryStream();
+                Buffer.CopyTo(unread);
                 Buffer.Dispose();
                 BufferReader.Close();
                 BufferReader.Dispose();
-                Buffer = tmp;
-                BufferReader = new StreamReader(tmp, Encoding);
+                Buffer = unread;
+                BufferReader = new StreamReader(unread, Encoding);
             }
         }
 
